@@ -31,6 +31,11 @@ public static class Host
         string[] effects = ZNetScene.instance.m_prefabs.Select(p => p.name).Where(n => n.StartsWith("sfx_") || n.StartsWith("vfx_")).ToArray();
         Console.WriteLine($"Effect prefabs in ZNetScene: {effects.Length}: {string.Join(", ", effects)}");
         Console.WriteLine($"Config: {Path.Combine(Paths.ConfigPath, "vbbuild.cfg")}");
+
+        foreach (string rock in new[] { "ice_rock1_frac", "rock4_coast_frac" })
+            Console.WriteLine($"{rock}: {Describe(Spawn<MineRock5>(rock, r => r.m_dropItems))}");
+        foreach (string bush in new[] { "Bush01", "Bush01_heath", "Bush02_en", "Beech_small1", "Beech_small2", "shrub_2" })
+            Console.WriteLine($"{bush}: {Describe(Spawn<DropOnDestroyed>(bush, b => b.m_dropWhenDestroyed))}");
     }
 
     public static BuildVB.BuildVB LoadPlugin(string configPath)
@@ -57,6 +62,23 @@ public static class Host
         objectDB.m_items.Add(hammer.gameObject);
         gameMain.SetActive(true);
     }
+
+    // Spawns a rock or bush as the game does: a clone of its prefab, whose drop table here is the same for all.
+    public static DropTable Spawn<T>(string prefabName, Func<T, DropTable> dropTable) where T : MonoBehaviour, new()
+    {
+        GameObject spawned = new(prefabName + "(Clone)");
+        spawned.SetActive(false);
+        DropTable drops = dropTable(spawned.AddComponent<T>());
+        drops.m_drops.Add(new DropTable.DropData { m_item = ObjectDB.instance.GetItemPrefab("Wood"), m_stackMin = 1, m_stackMax = 2, m_weight = 1f });
+        drops.m_dropMax = 2;
+        drops.m_dropChance = 0.5f;
+        spawned.SetActive(true);
+        return drops;
+    }
+
+    public static string Describe(DropTable table) =>
+        $"drops {table.m_dropMin}-{table.m_dropMax} at chance {table.m_dropChance}: " +
+        string.Join(", ", table.m_drops.Select(d => $"{d.m_item.name} x{d.m_stackMin}-{d.m_stackMax} weight {d.m_weight}"));
 
     private static T Prefab<T>(string name) where T : MonoBehaviour, new() => new GameObject(name).AddComponent<T>();
 }
