@@ -665,9 +665,10 @@ namespace BuildVB
         {
             Logger.LogError(msg);
         }
+        private FileSystemWatcher watcher = null!;
         private void SetupWatcher()
         {
-            FileSystemWatcher watcher = new(BepInEx.Paths.ConfigPath, ConfigFileName);
+            watcher = new(BepInEx.Paths.ConfigPath, ConfigFileName);
             watcher.Changed += ReadConfigValues;
             watcher.Created += ReadConfigValues;
             watcher.Renamed += ReadConfigValues;
