@@ -17,7 +17,7 @@ public static class Host
 
     public static void Main(string[] args)
     {
-        LoadPlugin(args.Length > 0 ? args[0] : "BepInEx/config");
+        BuildVB.BuildVB plugin = LoadPlugin(args.Length > 0 ? args[0] : "BepInEx/config");
         StartWorld();
 
         PieceTable hammer = ObjectDB.instance.GetItemPrefab("Hammer").GetComponent<ItemDrop>().m_itemData.m_shared.m_buildPieces;
@@ -30,12 +30,17 @@ public static class Host
             Console.WriteLine($"Item {item}: {(ObjectDB.instance.GetItemPrefab(item) != null ? "in ObjectDB" : "missing")}");
         string[] effects = ZNetScene.instance.m_prefabs.Select(p => p.name).Where(n => n.StartsWith("sfx_") || n.StartsWith("vfx_")).ToArray();
         Console.WriteLine($"Effect prefabs in ZNetScene: {effects.Length}: {string.Join(", ", effects)}");
-        Console.WriteLine($"Config: {Path.Combine(Paths.ConfigPath, "vbbuild.cfg")}");
 
         foreach (string rock in new[] { "ice_rock1_frac", "rock4_coast_frac" })
             Console.WriteLine($"{rock}: {Describe(Spawn<MineRock5>(rock, r => r.m_dropItems))}");
         foreach (string bush in new[] { "Bush01", "Bush01_heath", "Bush02_en", "Beech_small1", "Beech_small2", "shrub_2" })
             Console.WriteLine($"{bush}: {Describe(Spawn<DropOnDestroyed>(bush, b => b.m_dropWhenDestroyed))}");
+
+        GC.Collect(); // as a running game does, now and then
+        Console.WriteLine($"The game runs: edit {Path.Combine(Paths.ConfigPath, "vbbuild.cfg")}, then press Enter to quit");
+        Console.ReadLine();
+        Console.WriteLine($"Lock Configuration = {plugin.Config.Bind("1 - General", "Lock Configuration", true).Value.ToString().ToLowerInvariant()}");
+        plugin.OnDestroy(); // as Unity does at quit
     }
 
     public static BuildVB.BuildVB LoadPlugin(string configPath)
