@@ -34,7 +34,7 @@ namespace BuildVB
 
         internal static BuildVB _self;
         public static readonly ManualLogSource
-            CreatureManagerModTemplateLogger = BepInEx.Logging.Logger.CreateLogSource(ModName);
+            VBBuildLogger = BepInEx.Logging.Logger.CreateLogSource(ModName);
 
         private readonly Harmony _harmony = new(ModGUID);
 
@@ -681,13 +681,13 @@ namespace BuildVB
             if (!File.Exists(ConfigFileFullPath)) return;
             try
             {
-                CreatureManagerModTemplateLogger.LogDebug("ReadConfigValues called");
+                VBBuildLogger.LogDebug("ReadConfigValues called");
                 Config.Reload();
             }
             catch
             {
-                CreatureManagerModTemplateLogger.LogError($"There was an issue loading your {ConfigFileName}");
-                CreatureManagerModTemplateLogger.LogError("Please check your config entries for spelling and format!");
+                VBBuildLogger.LogError($"There was an issue loading your {ConfigFileName}");
+                VBBuildLogger.LogError("Please check your config entries for spelling and format!");
             }
         }
 
