@@ -647,8 +647,7 @@ namespace BuildVB
 
             ConfigSync.AddLockingConfigEntry<bool>(_serverConfigLocked);
 
-            Assembly assembly = Assembly.GetExecutingAssembly();
-            _harmony.PatchAll(assembly);
+            _harmony.PatchAll(Assembly.GetExecutingAssembly());
             SetupWatcher();
         }
 
